@@ -85,20 +85,30 @@ namespace Tests
 
         public static void Close(Form form)
         {
-            Ui(() => form.Close());
+            // Closing its owner closes an owned form in .NET but not under Mono.
+            Ui(() => { foreach (Form owned in form.OwnedForms) owned.Close(); form.Close(); });
             if (SerialPortHelper.PortIsOpen) SerialPortHelper.ClosePort();
         }
 
         /// <summary>Shows the tab as a user would, then clicks the button without waiting.</summary>
         public static void Click(Form1 form, string tab, string button)
         {
+            Do(() =>
+            {
+                Field<TabControl>(form, "tabControl1").SelectedTab = Field<TabPage>(form, tab);
+                Field<Button>(form, button).PerformClick();
+            });
+        }
+
+        /// <summary>Runs the action on the UI thread without waiting, since it may open a dialog.</summary>
+        public static void Do(Action action)
+        {
             Interlocked.Increment(ref clicks);
             ui.BeginInvoke((Action)(() =>
             {
                 try
                 {
-                    Field<TabControl>(form, "tabControl1").SelectedTab = Field<TabPage>(form, tab);
-                    Field<Button>(form, button).PerformClick();
+                    action();
                 }
                 finally
                 {
@@ -122,8 +132,15 @@ namespace Tests
             Form box = null;
             WaitFor(() => (box = Ui(() => Dialogs().FirstOrDefault())) != null, "a message box");
             string text = box.Text + ": " + Field<string>(box, "msgbox_text");
-            box.Invoke((Action)(() => Field<Button[]>(box, "buttons").First(b => b != null && b.Text.Replace("&", "") == button).PerformClick()));
-            WaitFor(() => Ui(() => !Dialogs().Contains(box)), "the message box to close");
+            // A box is listed as soon as it exists, and its buttons take clicks only once it shows.
+            WaitFor(() => (bool)box.Invoke((Func<bool>)(() =>
+            {
+                Button answer = Field<Button[]>(box, "buttons").FirstOrDefault(b => b != null && b.Text.Replace("&", "") == button);
+                if (answer == null || !answer.CanSelect) return false;
+                answer.PerformClick();
+                return true;
+            })), "the message box to show");
+            WaitFor(() => box.IsDisposed || !box.Visible, "the message box to close");
             return text;
         }
 
@@ -132,7 +149,9 @@ namespace Tests
             var watch = Stopwatch.StartNew();
             while (!condition())
             {
-                if (watch.Elapsed.TotalSeconds > seconds) throw new TimeoutException("Waited in vain for " + what);
+                if (watch.Elapsed.TotalSeconds > seconds)
+                    throw new TimeoutException("Waited in vain for " + what + "; open: " + Ui(() => string.Join(" | ", Application.OpenForms.Cast<Form>()
+                        .Select(f => f.Text + (f.GetType().Name == "MessageBoxForm" ? ": " + Field<string>(f, "msgbox_text") : "")))));
                 Thread.Sleep(20);
             }
         }
