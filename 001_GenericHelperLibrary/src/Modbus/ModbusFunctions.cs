@@ -115,10 +115,6 @@ namespace GenericHelperLibrary.Modbus
         //
         static ErrorNums CheckResponse(byte[] response)
         {
-            // An exception reply is only 5 bytes long, so its CRC is checked over those alone.
-            if ((byte)(response[1] & 0x80) == 0x80)
-                response = response.Take(5).ToArray();
-
             //Perform a basic CRC check:
             byte[] CRC = new byte[2];
 
