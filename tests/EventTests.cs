@@ -153,6 +153,8 @@ namespace Tests
             WaitFor(() => (viewers = Ui(() => Application.OpenForms.OfType<EventViewer>().ToArray())).Length == 2, "two event viewers");
             EventViewer viewer = viewers.Single(v => Ui(() => v.Text).StartsWith("Event 3 "));
             Assert.Contains("SN12345", Ui(() => viewer.Text));
+            // Its graph must serve the UI thread, which shows and paints it.
+            Assert.False(Ui(() => Field<ZedGraphControl>(viewer, "zedGraphControl1").InvokeRequired));
             PointPairList an = Curve(viewer, "AN");
             Assert.Equal(104, an.Count);
             StoredEvent stored = device.Events[2];

@@ -34,12 +34,11 @@ namespace Tests
         public void Start_preselects_the_port_of_the_last_successful_connect()
         {
             NewDevice();
-            Settings()["PreviousPortName"] = "";
+            string other = SerialPortHelper.PortNames.First(name => name != Port);
+            Settings()["PreviousPortName"] = other;
             Settings().Save();
             Form1 form = StartForm();
-            ComboBox ports = Field<ComboBox>(form, "lstPorts");
-            Assert.Contains(Port, Ui(() => ports.Items.Cast<object>().ToArray()));
-            Assert.Equal(0, Ui(() => ports.SelectedIndex));
+            Assert.Equal(other, Ui(() => Field<ComboBox>(form, "lstPorts").SelectedItem));
             Assert.Equal("9600", Ui(() => Field<ComboBox>(form, "lstBaudrate").Text));
             Close(form);
 
@@ -246,7 +245,7 @@ namespace Tests
             Click(form, "tabPage1", "btnBoolReadSelected");
             Idle(form);
             for (int row = 0; row < 8; row++)
-                Assert.Equal(device.Coils[row], Convert.ToBoolean(Cell(form, "dataGridViewBools", row, 2)));
+                Assert.Equal(device.Coils[row], Cell(form, "dataGridViewBools", row, 2));
 
             Click(form, "tabPage1", "btnBoolSelectAll");
             Idle(form);

@@ -6,8 +6,10 @@ using ZedGraph;
 namespace ID5000_CONFIG
 {
     /// <summary>
-    /// Plots one stored event. It is constructed on a worker thread, so the constructor only keeps
-    /// the event; the graph is built in OnLoad, on the UI thread that shows the form.
+    /// Plots one stored event. It is constructed on a worker thread and shown on the UI thread.
+    /// The graph control makes its window as it is constructed, and under Mono a window serves
+    /// the thread that made it, so the constructor only keeps the event and the controls are
+    /// made in OnLoad, on the UI thread.
     /// </summary>
     public partial class EventViewer : Form
     {
@@ -15,12 +17,12 @@ namespace ID5000_CONFIG
 
         public EventViewer(ID5000_Event eData)
         {
-            InitializeComponent();
             eventData = eData;
         }
 
         protected override void OnLoad(EventArgs e)
         {
+            InitializeComponent();
             base.OnLoad(e);
 
             Text = string.Format("Event {0}  {1} {2}  SN{3}  FW Ver {4}", eventData.ID, eventData.Date, eventData.Time, eventData.SerialNo, eventData.FirmwareVersion);

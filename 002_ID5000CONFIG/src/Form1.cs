@@ -1278,9 +1278,9 @@ namespace ID5000_CONFIG
 
                 for (ushort i = 0; i < dataGridViewBools.RowCount - 3; i++)
                 {
-                    // Coil i is bit i%8 of byte i/8. The cell receives the masked int, either 0 or
-                    // 1<<k, not a bool. The loop covers rows 0..8, which are coils 0..8.
-                    dataGridViewBools.Rows[i].Cells[2].Value = values[i / 8] & (1 << (i % 8));
+                    // Coil i is bit i%8 of byte i/8. The cell receives a bool, which a check box
+                    // shows on every runtime. The loop covers rows 0..8, which are coils 0..8.
+                    dataGridViewBools.Rows[i].Cells[2].Value = (values[i / 8] & (1 << (i % 8))) != 0;
                 }
 
                 // The three reset rows are not readable, so they are always shown unticked after a
