@@ -76,12 +76,12 @@ namespace Tests
             Assert.StartsWith("Tx: 01 04 00 0E 00 02 10 08 " + Environment.NewLine + "Rx: 01 04 04 13 89 43 03 ", ModbusFunctions.ModbusMessage);
             Assert.Equal("", ModbusFunctions.ModbusMessage);
 
-            Assert.True(ModbusFunctions.WriteHoldingRegister(1, 16, 80));
+            Assert.True(ModbusFunctions.WriteHoldingRegister(1, 16, 90));
             Assert.True(ModbusFunctions.WriteMultipleHoldingRegisters(1, 10, 2, new ushort[] { 700, 400 }));
             ushort[] holding = new ushort[7];
             Assert.True(ModbusFunctions.ReadMultipleHoldingRegisters(1, 10, 7, ref holding));
-            Assert.Equal(new ushort[] { 700, 400, 80 }, new[] { holding[0], holding[1], holding[6] });
-            Assert.Equal(80, device.Holding[16]);
+            Assert.Equal(new ushort[] { 700, 400, 90 }, new[] { holding[0], holding[1], holding[6] });
+            Assert.Equal(90, device.Holding[16]);
 
             Assert.True(ModbusFunctions.WriteSingleCoil(1, 3, 1));
             Assert.True(ModbusFunctions.WriteSingleCoil(1, 9, 0));

@@ -35,8 +35,8 @@ namespace Example
             ModbusFunctions.ReadCoils(1, 0, 8, ref coils);
             Console.WriteLine("Coils 0-7: {0} ({1})", Convert.ToString(coils[0], 2).PadLeft(8, '0'), ModbusFunctions.ModbusStatus);
 
-            ModbusFunctions.WriteHoldingRegister(1, 16, 80);
-            Console.WriteLine("Write 80 to holding 16: " + ModbusFunctions.ModbusStatus);
+            ModbusFunctions.WriteHoldingRegister(1, 16, 90);
+            Console.WriteLine("Write 90 to holding 16: " + ModbusFunctions.ModbusStatus);
             ModbusFunctions.ReadMultipleHoldingRegisters(1, 16, 1, ref holding);
             Console.WriteLine("Holding 16: {0} ({1})", holding[0], ModbusFunctions.ModbusStatus);
 
