@@ -54,11 +54,15 @@ namespace Tests
         }
 
         [Fact]
-        public void Serial_port_refuses_a_name_that_is_not_listed_and_a_second_close()
+        public void Serial_port_refuses_a_name_that_is_not_listed_a_second_open_and_a_second_close()
         {
             NewDevice();
             Assert.False(SerialPortHelper.OpenPort("/dev/ttyUSB9"));
             Assert.False(SerialPortHelper.PortIsOpen);
+            Assert.True(SerialPortHelper.OpenPort(Port));
+            Assert.False(SerialPortHelper.OpenPort(Port));
+            Assert.Equal(Port, SerialPortHelper.ConnectedPortName);
+            Assert.True(SerialPortHelper.ClosePort());
             Assert.False(SerialPortHelper.ClosePort());
         }
 

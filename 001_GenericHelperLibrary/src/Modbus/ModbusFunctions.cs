@@ -118,6 +118,11 @@ namespace GenericHelperLibrary.Modbus
             //Perform a basic CRC check:
             byte[] CRC = new byte[2];
 
+            // An exception reply fills only the first 5 bytes of the buffer, so its CRC is checked
+            // over those alone.
+            if ((byte)(response[1] & 0x80) == 0x80)
+                Array.Resize(ref response, 5);
+
             GetCRC(response, ref CRC);
 
             if (CRC[0] != response[response.Length - 2] || CRC[1] != response[response.Length - 1])

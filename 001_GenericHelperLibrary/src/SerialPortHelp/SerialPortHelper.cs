@@ -111,16 +111,16 @@ namespace GenericHelperLibrary.SerialPortHelp
             // if the com port name is not one of the available then return false
             if (found)
             {
-                // connect to the port
-                SerialPort.PortName = portName;
-                SerialPort.BaudRate = _baudRate;
-                SerialPort.DataBits = _dataBits;
-                SerialPort.Parity = _parity;
-                SerialPort.StopBits = _stopBits;
                 try
                 {
-                    // Any failure to open, for example a port held by another program, is reported
-                    // as false rather than thrown.
+                    // connect to the port
+                    SerialPort.PortName = portName;
+                    SerialPort.BaudRate = _baudRate;
+                    SerialPort.DataBits = _dataBits;
+                    SerialPort.Parity = _parity;
+                    SerialPort.StopBits = _stopBits;
+                    // Any failure to open, for example a port held by another program or the shared
+                    // port already open, is reported as false rather than thrown.
                     SerialPort.Open();
                 }
                 catch (Exception)
