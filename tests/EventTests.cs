@@ -1,6 +1,8 @@
 using System;
+using System.ComponentModel;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using DeviceStandIn;
 using ID5000_CONFIG;
@@ -44,7 +46,7 @@ namespace Tests
         [Fact]
         public void Live_plot_draws_the_polled_values_until_paused_or_closed()
         {
-            NewDevice();
+            Device device = NewDevice();
             Form1 form = Connected("tpRO");
             Click(form, "tpRO", "button_LiveView");
             Idle(form);
@@ -65,6 +67,25 @@ namespace Tests
             Assert.Equal(paused, Curve(view, "AN").Count);
             Do(() => Field<Button>(view, "button_Run").PerformClick());
             WaitFor(() => Curve(view, "AN").Count > paused, "polling to resume");
+
+            // With Poll on as well, the device goes silent as the worker starts its next poll: the
+            // worker's failed read stops the poll on the UI thread, which owns the Poll button.
+            Click(form, "tpRO", "btnPoll");
+            Idle(form);
+            Button poll = Field<Button>(form, "btnPoll");
+            bool offThread = false;
+            BackgroundWorker worker = Field<BackgroundWorker>(form, "bgwLiveView");
+            var read = (DoWorkEventHandler)Delegate.CreateDelegate(typeof(DoWorkEventHandler), form, typeof(Form1).GetMethod("bgwLiveView_DoWork", BindingFlags.Instance | BindingFlags.NonPublic));
+            DoWorkEventHandler silence = null;
+            silence = (sender, e) => { worker.DoWork -= silence; device.Holding[18] = 9; };
+            Ui(() => { poll.TextChanged += (sender, e) => offThread |= poll.InvokeRequired; worker.DoWork -= read; worker.DoWork += silence; worker.DoWork += read; });
+            WaitFor(() => Ui(() => Application.OpenForms.Cast<Form>().Any(f => f.GetType().Name == "MessageBoxForm")), "the failed read's message");
+            device.Holding[18] = 1;
+            Assert.Equal("Error: TIMEOUT", Answer());
+            Idle(form);
+            Assert.Equal("Poll", Ui(() => poll.Text));
+            Assert.False(offThread);
+            Assert.False(Ui(() => Field<Timer>(form, "PollTimer").Enabled));
 
             Ui(() => view.Close());
             Assert.Null(Field<LiveView>(form, "liveViewForm"));

@@ -1,6 +1,7 @@
 using System;
 using System.Configuration;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using DeviceStandIn;
 using GenericHelperLibrary.SerialPortHelp;
@@ -62,6 +63,14 @@ namespace Tests
             Assert.False(SerialPortHelper.PortIsOpen);
             Assert.Equal("Port closed", Ui(() => Field<ToolStripStatusLabel>(form, "lblStatus").Text));
             Assert.False(Ui(() => Field<Button>(form, "btnReadSelected").Enabled));
+
+            // A click on the port list refills it and leaves no item chosen; Open takes the port shown.
+            ComboBox ports = Field<ComboBox>(form, "lstPorts");
+            Ui(() => typeof(Control).GetMethod("OnMouseDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(ports, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) }));
+            Assert.Null(Ui(() => ports.SelectedItem));
+            Click(form, "tpSetup", "btnConnect");
+            Idle(form);
+            Assert.Equal("Port open", Ui(() => Field<ToolStripStatusLabel>(form, "lblStatus").Text));
             Close(form);
         }
 

@@ -436,7 +436,9 @@ namespace ID5000_CONFIG
         {
             ushort[] values = new ushort[2];
 
-            if (mb.Open(lstPorts.SelectedItem.ToString(), Convert.ToInt32(lstBaudrate.SelectedItem.ToString()), 8, Parity.None, StopBits.One))
+            // The port name is the text shown, which stays when a click refills the list and
+            // leaves no item chosen.
+            if (mb.Open(lstPorts.Text, Convert.ToInt32(lstBaudrate.SelectedItem.ToString()), 8, Parity.None, StopBits.One))
             {
                 // The port stays open only when a compatible device answers. Otherwise it is
                 // closed again.
@@ -449,7 +451,7 @@ namespace ID5000_CONFIG
                     lblStatus.Text = "Port open";
 
                     // The port is remembered only after a successful connect.
-                    Settings.Default.PreviousPortName = lstPorts.SelectedItem.ToString();
+                    Settings.Default.PreviousPortName = lstPorts.Text;
                     Settings.Default.Save();
                 }
                 else
@@ -505,7 +507,7 @@ namespace ID5000_CONFIG
             {
                 LiveViewStop();
 
-                if (FirmwareTypeIsValid() == false) return;
+                if (FirmwareTypeIsValid() == false) { LiveViewResume(); return; }
 
 
                 ushort[] riValues = new ushort[NBR_NON_VOLATILE_HOLDING_REGISTERS];
@@ -513,6 +515,7 @@ namespace ID5000_CONFIG
                 if (!ModBusRead(READ_HOLDING, 0x00, (ushort)riValues.Length, ref riValues))
                 {
                     lblMBStatus.Text = mb.modbusStatus;
+                    LiveViewResume();
                     return;
                 }
 
@@ -521,6 +524,7 @@ namespace ID5000_CONFIG
                 if (!ModBusRead(READ_HOLDING, OFFSET_TO_VOLATILE_HOLDING_REGISTERS, NBR_VOLATILE_HOLDING_REGISTERS, ref HoldValues))
                 {
                     lblMBStatus.Text = mb.modbusStatus;
+                    LiveViewResume();
                     return;
                 }
 
@@ -559,7 +563,7 @@ namespace ID5000_CONFIG
         {
             LiveViewStop();
 
-            if (FirmwareTypeIsValid() == false) return;
+            if (FirmwareTypeIsValid() == false) { LiveViewResume(); return; }
 
             lblMBStatus.Text = "";
 
@@ -621,7 +625,7 @@ namespace ID5000_CONFIG
         {
             LiveViewStop();
 
-            if (FirmwareTypeIsValid() == false) return;
+            if (FirmwareTypeIsValid() == false) { LiveViewResume(); return; }
 
             lblMBStatus.Text = "";
 
@@ -648,15 +652,19 @@ namespace ID5000_CONFIG
 
         private bool ModBusRead(byte RegType, ushort RegNumber, ushort len, ref ushort[] values)
         {
-            if (!mb.SendFc3_4(RegType, Convert.ToByte(txtSlaveID.Text), RegNumber, len, ref values))
+            if (!mb.SendFc3_4(RegType, Convert.ToByte(Invoke(new Func<string>(() => txtSlaveID.Text))), RegNumber, len, ref values))
             {
                 // Any failed call stops polling, so the 500 ms timer does not keep hitting a dead
-                // link and stacking error boxes.
-                if (PollTimer.Enabled)
+                // link and stacking error boxes. The workers call this too, so the slave address
+                // box, the timer and the Poll button are reached on the UI thread through Invoke.
+                Invoke(new Action(() =>
                 {
-                    PollTimer.Enabled = false;
-                    btnPoll.Text = "Poll";
-                }
+                    if (PollTimer.Enabled)
+                    {
+                        PollTimer.Enabled = false;
+                        btnPoll.Text = "Poll";
+                    }
+                }));
                 MessageBox.Show(mb.modbusStatus, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return false;
             }
@@ -665,13 +673,16 @@ namespace ID5000_CONFIG
 
         private bool ModBusBoolWrite(ushort RegNumber, ushort value)
         {
-            if (!mb.SendFc5(Convert.ToByte(txtSlaveID.Text), RegNumber, value))
+            if (!mb.SendFc5(Convert.ToByte(Invoke(new Func<string>(() => txtSlaveID.Text))), RegNumber, value))
             {
-                if (PollTimer.Enabled)
+                Invoke(new Action(() =>
                 {
-                    PollTimer.Enabled = false;
-                    btnPoll.Text = "Poll";
-                }
+                    if (PollTimer.Enabled)
+                    {
+                        PollTimer.Enabled = false;
+                        btnPoll.Text = "Poll";
+                    }
+                }));
                 MessageBox.Show(mb.modbusStatus, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return false;
             }
@@ -680,13 +691,16 @@ namespace ID5000_CONFIG
 
         private bool ModBusSingleBoolRead(ushort RegNumber, ref byte[] values)
         {
-            if (!mb.SendFc1(READ_COILS, Convert.ToByte(txtSlaveID.Text), RegNumber, 1, ref values))
+            if (!mb.SendFc1(READ_COILS, Convert.ToByte(Invoke(new Func<string>(() => txtSlaveID.Text))), RegNumber, 1, ref values))
             {
-                if (PollTimer.Enabled)
+                Invoke(new Action(() =>
                 {
-                    PollTimer.Enabled = false;
-                    btnPoll.Text = "Poll";
-                }
+                    if (PollTimer.Enabled)
+                    {
+                        PollTimer.Enabled = false;
+                        btnPoll.Text = "Poll";
+                    }
+                }));
                 MessageBox.Show(mb.modbusStatus, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return false;
             }
@@ -695,13 +709,16 @@ namespace ID5000_CONFIG
 
         private bool ModBusMultipleBoolRead(ushort RegNumber, ushort len, ref byte[] values)
         {
-            if (!mb.SendFc1(READ_COILS, Convert.ToByte(txtSlaveID.Text), RegNumber, len, ref values))
+            if (!mb.SendFc1(READ_COILS, Convert.ToByte(Invoke(new Func<string>(() => txtSlaveID.Text))), RegNumber, len, ref values))
             {
-                if (PollTimer.Enabled)
+                Invoke(new Action(() =>
                 {
-                    PollTimer.Enabled = false;
-                    btnPoll.Text = "Poll";
-                }
+                    if (PollTimer.Enabled)
+                    {
+                        PollTimer.Enabled = false;
+                        btnPoll.Text = "Poll";
+                    }
+                }));
                 MessageBox.Show(mb.modbusStatus, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return false;
             }
@@ -710,13 +727,16 @@ namespace ID5000_CONFIG
 
         private bool ModBusMultiWrite(ushort RegNumber, ushort len, ushort[] values)
         {
-            if (!mb.SendFc16(Convert.ToByte(txtSlaveID.Text), RegNumber, len, values))
+            if (!mb.SendFc16(Convert.ToByte(Invoke(new Func<string>(() => txtSlaveID.Text))), RegNumber, len, values))
             {
-                if (PollTimer.Enabled)
+                Invoke(new Action(() =>
                 {
-                    PollTimer.Enabled = false;
-                    btnPoll.Text = "Poll";
-                }
+                    if (PollTimer.Enabled)
+                    {
+                        PollTimer.Enabled = false;
+                        btnPoll.Text = "Poll";
+                    }
+                }));
                 // The error names the last register of the block. For example, a write of 6
                 // registers from 32 reports "Reg 37".
                 MessageBox.Show(mb.modbusStatus + " Reg " + Convert.ToString(RegNumber + len - 1), "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -737,7 +757,7 @@ namespace ID5000_CONFIG
             {
                 LiveViewStop();
     
-                if (FirmwareTypeIsValid() == false) return;
+                if (FirmwareTypeIsValid() == false) { LiveViewResume(); return; }
 
                 ushort[] values = new ushort[NBR_NON_VOLATILE_HOLDING_REGISTERS + NBR_VOLATILE_HOLDING_REGISTERS];
                 byte[] boolValues = new byte[1];
@@ -745,6 +765,7 @@ namespace ID5000_CONFIG
                 if (!ModBusRead(READ_INPUT, 0x00, (ushort)values.Length, ref values))
                 {
                     lblMBStatus.Text = mb.modbusStatus;
+                    LiveViewResume();
                     return;
                 }
 
@@ -752,6 +773,7 @@ namespace ID5000_CONFIG
                 if (!ModBusSingleBoolRead(0x0F, ref boolValues))
                 {
                     lblMBStatus.Text = mb.modbusStatus;
+                    LiveViewResume();
                     return;
                 }
 
@@ -856,7 +878,7 @@ namespace ID5000_CONFIG
                 {
                     LiveViewStop();
 
-                    if (FirmwareTypeIsValid() == false) return;
+                    if (FirmwareTypeIsValid() == false) { LiveViewResume(); return; }
 
                     LiveViewResume();
 
@@ -873,23 +895,23 @@ namespace ID5000_CONFIG
             btnROReadSelected.PerformClick();
         }
 
-        private void SetOffset(ushort offset)
+        private bool SetOffset(ushort offset)
         {
             ushort[] HoldValues = new ushort[1];
 
             HoldValues[0] = offset;
             // Register 39 selects which 16-register window of the chosen event appears at input
             // register 26.
-            ModBusMultiWrite(39, (ushort)1, HoldValues);
+            return ModBusMultiWrite(39, (ushort)1, HoldValues);
         }
 
-        private void SetEventNbr(ushort EventNbr)
+        private bool SetEventNbr(ushort EventNbr)
         {
             ushort[] HoldValues = new ushort[1];
 
             HoldValues[0] = EventNbr;
             // Register 38 selects the event whose date and data the input registers then expose.
-            ModBusMultiWrite(OFFSET_TO_SET_EVENT_REGISTER, (ushort)1, HoldValues);
+            return ModBusMultiWrite(OFFSET_TO_SET_EVENT_REGISTER, (ushort)1, HoldValues);
         }
 
         private void btnReadEventData_Click(object sender, EventArgs e)
@@ -1106,7 +1128,7 @@ namespace ID5000_CONFIG
         {
             LiveViewStop();
 
-            if (FirmwareTypeIsValid() == false) return;
+            if (FirmwareTypeIsValid() == false) { LiveViewResume(); return; }
 
             lblMBStatus.Text = "";
 
@@ -1146,7 +1168,7 @@ namespace ID5000_CONFIG
         {
             LiveViewStop();
 
-            if (FirmwareTypeIsValid() == false) return;
+            if (FirmwareTypeIsValid() == false) { LiveViewResume(); return; }
 
             lblMBStatus.Text = "";
 
@@ -1265,7 +1287,7 @@ namespace ID5000_CONFIG
             {
                 LiveViewStop();
 
-                if (FirmwareTypeIsValid() == false) return;
+                if (FirmwareTypeIsValid() == false) { LiveViewResume(); return; }
 
                 byte[] values = new byte[2];
 
@@ -1273,6 +1295,7 @@ namespace ID5000_CONFIG
                 if (!ModBusMultipleBoolRead(0, NBR_READABLE_BOOLEAN_REGS * 2, ref values))
                 {
                     lblMBStatus.Text = mb.modbusStatus;
+                    LiveViewResume();
                     return;
                 }
 
@@ -1566,7 +1589,7 @@ namespace ID5000_CONFIG
             byte[] buffer1 = new byte[1];
             EventData eData = new EventData();
 
-            if(isBroadcastAddress())
+            if ((bool)Invoke(new Func<bool>(isBroadcastAddress)))
             {
                 showBroadcastReadError();
                 // A result is always set, even on error, because RunWorkerCompleted casts e.Result
@@ -1643,8 +1666,7 @@ namespace ID5000_CONFIG
             {
                 ListViewItem newItem = new ListViewItem();
                 // The event must be selected first, so that input registers 16..21 hold its date.
-                SetEventNbr((ushort)i);
-                if (ModBusRead(READ_INPUT, 16, 6, ref values))
+                if (SetEventNbr((ushort)i) && ModBusRead(READ_INPUT, 16, 6, ref values))
                 {
                     try
                     {
@@ -1665,8 +1687,8 @@ namespace ID5000_CONFIG
                         newItem = new ListViewItem(new string[] { i.ToString(), "No Event Data" });
                     }
                 }
-                // An item is reported even when the read fails. In that case it is an empty
-                // ListViewItem.
+                // An item is reported even when the event select or the read fails. In that case
+                // it is an empty ListViewItem.
                 worker.ReportProgress((NbrEvents - i) + 1, newItem);
             }
         }
@@ -1701,24 +1723,24 @@ namespace ID5000_CONFIG
 
                 // The event number must be written before the date read. Input registers 16..21
                 // then show the year to second of that event.
-                SetEventNbr((ushort)eventNbr);
-                // A failed read ends the whole job, not only this event. RunWorkerCompleted still
-                // runs and re-enables the buttons.
+                if (!SetEventNbr((ushort)eventNbr)) return;
+                // A failed select or read ends the whole job, not only this event.
+                // RunWorkerCompleted still runs and re-enables the buttons.
                 if (!ModBusRead(READ_INPUT, 16, (ushort)6, ref values)) return;
                 string eName = "";
 
                 for (int i = 0; i < 6; i++)
                 {
-                    eName += values[i].ToString("D2");
+                    eName += values[i].ToString(i == 0 ? "D4" : "D2");
                 }
                 string eFolder = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
                 string eSubFolder = MODEL + " Config Outputs/" + MODEL + " Event Data Logs";
                 string ePath = Path.Combine(eFolder, eSubFolder);
 
-                // This builds the file name from the six D2-formatted date fields. For example,
-                // 2021,6,28,14,5,9 becomes "20210628140509". Dropping the first two characters and
-                // splitting at 6 gives "210628 140509". This relies on the year having four
-                // digits.
+                // This builds the file name from the year as four digits and the five other date
+                // fields as two. For example, 2021,6,28,14,5,9 becomes "20210628140509". Dropping
+                // the first two characters and splitting at 6 gives "210628 140509". A slot with
+                // no date, all zeros, gives "000000 000000".
                 eName = eName.Remove(0, 2);
                 // Remove(6,6) keeps the date part and Remove(0,6) keeps the time part.
                 eName = eName.Remove(6, 6) + " " + eName.Remove(0, 6);
@@ -1761,7 +1783,7 @@ namespace ID5000_CONFIG
                             // Offset 4 selects the event's stored settings. The next 16-register
                             // read at input 26 returns UF..CLD in the same order as holding
                             // registers 0..15.
-                            SetOffset(regBase);
+                            if (!SetOffset(regBase)) return;
                             if (!ModBusRead(READ_INPUT, 26, 16, ref values)) return;
 
                             // HT and LT are swapped if needed, so the first is always the larger.
@@ -1804,7 +1826,7 @@ namespace ID5000_CONFIG
                             // bar maximum of 39 set by the callers matches this count.
                             for (int i = 0; i < 39; i++)
                             {
-                                SetOffset(regBase);
+                                if (!SetOffset(regBase)) return;
                                 if (!ModBusRead(READ_INPUT, 26, 16, ref values)) return;
                                 for (int j = 0; j < 16; j += 2)
                                 {
@@ -1879,7 +1901,7 @@ namespace ID5000_CONFIG
                 eventNbr = args.ItemCount - args.SelectedIndices[id];
                 eData.ID = eventNbr;
 
-                SetEventNbr((ushort)eventNbr);
+                if (!SetEventNbr((ushort)eventNbr)) return;
                 if (!ModBusRead(READ_INPUT, 16, (ushort)6, ref values)) return; // [Input] Year, Month, Day, Hour, Minute, Second
 
                 try
@@ -1896,7 +1918,7 @@ namespace ID5000_CONFIG
                 }
 
                 regBase = 4;
-                SetOffset(regBase);
+                if (!SetOffset(regBase)) return;
                 if (!ModBusRead(READ_INPUT, 26, 16, ref values)) return; // [Input] UF, LF, NA, ANT, AVT, HG, DT, ODhh, ODmm, ODss, HT, LT, SG, ANO, CLL, CLD
                 if (values[10] < values[11])
                 {
@@ -1935,7 +1957,7 @@ namespace ID5000_CONFIG
                 // in AN, AV, PIB triplets.
                 for (int i = 0; i < 39; i++)
                 {
-                    SetOffset(regBase);
+                    if (!SetOffset(regBase)) return;
                     if (!ModBusRead(READ_INPUT, 26, 16, ref values)) return; // [Input] AN, AN, AV, AV, DL, DL, PIB, PIB
                     for (int j = 0; j < 16; j += 2)
                     {
@@ -1980,7 +2002,7 @@ namespace ID5000_CONFIG
 
         private void EventBgwDefault_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            lblMBStatus.Text = "Done";
+            lblMBStatus.Text = e.Error == null ? "Done" : e.Error.Message;
             // This is shared by all three event workers, so every job, even one that stopped
             // early, restores the buttons and the live view.
             LiveViewResume();
