@@ -79,7 +79,7 @@ namespace Tests
             DoWorkEventHandler silence = null;
             silence = (sender, e) => { worker.DoWork -= silence; device.Holding[18] = 9; };
             Ui(() => { poll.TextChanged += (sender, e) => offThread |= poll.InvokeRequired; worker.DoWork -= read; worker.DoWork += silence; worker.DoWork += read; });
-            WaitFor(() => Ui(() => Application.OpenForms.Cast<Form>().Any(f => f.GetType().Name == "MessageBoxForm")), "the failed read's message");
+            WaitFor(() => Ui(() => Dialogs().Length > 0), "the failed read's message");
             device.Holding[18] = 1;
             Assert.Equal("Error: TIMEOUT", Answer());
             Idle(form);

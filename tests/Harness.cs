@@ -156,7 +156,7 @@ namespace Tests
             }
         }
 
-        static Form[] Dialogs()
+        public static Form[] Dialogs()
         {
             return Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToArray();
         }
