@@ -54,7 +54,6 @@ namespace GenericHelperLibrary.Modbus
         {
 
             UInt16 CRCFull = 0xFFFF;
-            Byte CRCHigh = 0xFF, CRCLow = 0xFF;
             char CRCLSB;
 
             for (int i = 0; i < (message.Length) - 2; i++)
@@ -72,8 +71,8 @@ namespace GenericHelperLibrary.Modbus
             }
             // The low byte goes first on the wire, so CRC[0] holds the low byte and CRC[1] the
             // high byte.
-            CRC[1] = CRCHigh = (byte)((CRCFull >> 8) & 0xFF);
-            CRC[0] = CRCLow = (byte)(CRCFull & 0xFF);
+            CRC[1] = (byte)((CRCFull >> 8) & 0xFF);
+            CRC[0] = (byte)(CRCFull & 0xFF);
         }
 
         //
@@ -106,8 +105,8 @@ namespace GenericHelperLibrary.Modbus
 
 
             //Load the CRC 
-            message[message.Length - 2] = (byte)CRC[0];
-            message[message.Length - 1] = (byte)CRC[1];
+            message[message.Length - 2] = CRC[0];
+            message[message.Length - 1] = CRC[1];
         }
 
         //
@@ -120,7 +119,7 @@ namespace GenericHelperLibrary.Modbus
 
             // An exception reply fills only the first 5 bytes of the buffer, so its CRC is checked
             // over those alone.
-            if ((byte)(response[1] & 0x80) == 0x80)
+            if ((response[1] & 0x80) == 0x80)
                 Array.Resize(ref response, 5);
 
             GetCRC(response, ref CRC);
@@ -130,11 +129,8 @@ namespace GenericHelperLibrary.Modbus
 
             // Bit 7 of the function byte marks an exception reply: address, function, code and a 2
             // byte CRC.
-            if ((byte)(response[1] & 0x80) == 0x80)
+            if ((response[1] & 0x80) == 0x80)
             {
-                if (response[2] == 1)
-                    return ErrorNums.ILLEGAL_FUNCTION;
-
                 if (response[2] == 1)
                     return ErrorNums.ILLEGAL_FUNCTION;
 
@@ -171,7 +167,7 @@ namespace GenericHelperLibrary.Modbus
                 _modbusMessage += response[0].ToString("X2") + " " + response[1].ToString("X2") + " ";
 
                 // if there is an error we only want to get 3 bytes
-                if (((byte)(response[1] & 0x80)) == 0x80)
+                if ((response[1] & 0x80) == 0x80)
                 {
                     for (int i = 2; i < 5; i++)
                     {
@@ -263,7 +259,7 @@ namespace GenericHelperLibrary.Modbus
                 byte[] message = new byte[8];
                 // Each register takes 2 bytes; for example 3 registers give a 5 + 6 = 11 byte
                 // reply.
-                byte[] response = new byte[5 + ((byte)2 * NbrRegisters)];
+                byte[] response = new byte[5 + (2 * NbrRegisters)];
 
                 BuildMessage(SlaveAddress, 0x03, StartReg, NbrRegisters, ref message);
                 SendDataToSerialPort(message);
@@ -291,11 +287,11 @@ namespace GenericHelperLibrary.Modbus
                     for (int j = 0; j < (response.Length - 5) / 2; j++)
                     {
                         //Put it in the list of UInt16's
-                        values[j] = (UInt16)response[(2 * j + 3)];
+                        values[j] = response[(2 * j + 3)];
                         // Registers arrive high byte first, so the first byte is shifted into the
                         // upper half.
                         values[j] <<= 8;
-                        values[j] += (UInt16)response[(2 * j + 4)];
+                        values[j] += response[(2 * j + 4)];
                     }
                     return true;
                 }
@@ -345,9 +341,9 @@ namespace GenericHelperLibrary.Modbus
                     for (int j = 0; j < (response.Length - 5) / 2; j++)
                     {
                         //Put it in the list of UInt16's
-                        values[j] = (UInt16)response[(2 * j + 3)];
+                        values[j] = response[(2 * j + 3)];
                         values[j] <<= 8;
-                        values[j] += (UInt16)response[(2 * j + 4)];
+                        values[j] += response[(2 * j + 4)];
                     }
                     return true;
                 }
