@@ -434,8 +434,6 @@ namespace ID5000_CONFIG
 
         private void btnConnect_Click(object sender, EventArgs e)
         {
-            ushort[] values = new ushort[2];
-
             // The port name is the text shown, which stays when a click refills the list and
             // leaves no item chosen.
             if (mb.Open(lstPorts.Text, Convert.ToInt32(lstBaudrate.SelectedItem.ToString()), 8, Parity.None, StopBits.One))
@@ -446,8 +444,6 @@ namespace ID5000_CONFIG
                 {
                     EnableButtons();
                     lstPorts.Enabled = false;
-                    values[1] = (ushort)(values[0] >> 8);
-                    values[0] = (ushort)(values[0] & 0xFF);
                     lblStatus.Text = "Port open";
 
                     // The port is remembered only after a successful connect.
@@ -532,7 +528,7 @@ namespace ID5000_CONFIG
                 // HoldValues[0..5], which were read from register 32.
                 for (ushort i = 0; i < dataGridView1.RowCount - 2; i++)
                 {
-                    if (i < 20)
+                    if (i < NBR_NON_VOLATILE_HOLDING_REGISTERS)
                     {
                         switch (i)
                         {
@@ -581,8 +577,8 @@ namespace ID5000_CONFIG
                         // Rows 0..19 map to holding registers 0..19. Rows 20 and up map to 32 +
                         // (row − 20). The clock rows therefore go to 32..37, and hidden rows 26
                         // and 27 go to 38 and 39.
-                        if (i < 20) currentRegNum = i;
-                        else currentRegNum = (ushort)(i + OFFSET_TO_VOLATILE_HOLDING_REGISTERS - 20);
+                        if (i < NBR_NON_VOLATILE_HOLDING_REGISTERS) currentRegNum = i;
+                        else currentRegNum = (ushort)(i + OFFSET_TO_VOLATILE_HOLDING_REGISTERS - NBR_NON_VOLATILE_HOLDING_REGISTERS);
 
                         switch (currentRegNum)
                         {
@@ -902,7 +898,7 @@ namespace ID5000_CONFIG
             HoldValues[0] = offset;
             // Register 39 selects which 16-register window of the chosen event appears at input
             // register 26.
-            return ModBusMultiWrite(39, (ushort)1, HoldValues);
+            return ModBusMultiWrite(39, 1, HoldValues);
         }
 
         private bool SetEventNbr(ushort EventNbr)
@@ -911,7 +907,7 @@ namespace ID5000_CONFIG
 
             HoldValues[0] = EventNbr;
             // Register 38 selects the event whose date and data the input registers then expose.
-            return ModBusMultiWrite(OFFSET_TO_SET_EVENT_REGISTER, (ushort)1, HoldValues);
+            return ModBusMultiWrite(OFFSET_TO_SET_EVENT_REGISTER, 1, HoldValues);
         }
 
         private void btnReadEventData_Click(object sender, EventArgs e)
@@ -941,7 +937,7 @@ namespace ID5000_CONFIG
             ushort[] values = new ushort[20];
 
             // Input register 8 holds the number of stored events.
-            if (!ModBusRead(READ_INPUT, 8, (ushort)1, ref values))
+            if (!ModBusRead(READ_INPUT, 8, 1, ref values))
             {
                 LiveViewResume();
                 ProcessingButtonsEnable(true);
@@ -1018,7 +1014,7 @@ namespace ID5000_CONFIG
 
             ushort[] values = new ushort[20];
 
-            if (!ModBusRead(READ_INPUT, 8, (ushort)1, ref values))
+            if (!ModBusRead(READ_INPUT, 8, 1, ref values))
             {
                 LiveViewResume();
                 ProcessingButtonsEnable(true);
@@ -1084,7 +1080,7 @@ namespace ID5000_CONFIG
                 eventListView.Items.Clear();
                 toolStripProgressBar1.Value = 0;
 
-                if (!ModBusRead(READ_INPUT, 8, (ushort)1, ref values))
+                if (!ModBusRead(READ_INPUT, 8, 1, ref values))
                 {
                     LiveViewResume();
                     ProcessingButtonsEnable(true);
@@ -1137,7 +1133,7 @@ namespace ID5000_CONFIG
             if (res == DialogResult.Yes)
             {
                 // Coil 18 clears the device's event store. The list is emptied whatever the reply.
-                ModBusBoolWrite(18, 0xFF00);
+                ModBusBoolWrite(RESET_EVENT_STORE_REG, 0xFF00);
                 eventListView.Items.Clear();
             }
 
@@ -1221,19 +1217,19 @@ namespace ID5000_CONFIG
                     //Reset commands are one-time operations 
                     if (resetWriteCmd == true && tVal == 0xFF00)
                     {
-                        string paramMSg = "";
+                        string paramMsg = "";
                         
                         switch(regNum)
                         {
                             case RESET_DETECT_PARMS:
-                                paramMSg = "DETECTION";
+                                paramMsg = "DETECTION";
                                 break;
 
                             case RESET_OUTPUT_PARAMS:
-                                paramMSg = "OUTPUT";
+                                paramMsg = "OUTPUT";
                                 break;
                         }
-                        string parameters = paramMSg + " parameters will be reset to factory default values." + nl + nl;
+                        string parameters = paramMsg + " parameters will be reset to factory default values." + nl + nl;
                         string title = "EEPROM Reset";
 
                         // The pig-detect reset uses its own text and replaces the parameter
@@ -1389,12 +1385,12 @@ namespace ID5000_CONFIG
 
         private bool isBroadcastAddress()
         {
-            int buffer;
-            if(int.TryParse(txtSlaveID.Text, out buffer))
+            int address;
+            if(int.TryParse(txtSlaveID.Text, out address))
             {
                 // Slave 0 is the Modbus broadcast address. Slaves do not reply to it, so every
                 // read path refuses it.
-                if (buffer == 0)
+                if (address == 0)
                     return true;
             }
             return false;
@@ -1586,7 +1582,7 @@ namespace ID5000_CONFIG
         private void bgwLiveView_DoWork(object sender, DoWorkEventArgs e)
         {
             ushort[] buffer = new ushort[NBR_EVENTS_INPUT_REGISTERS];
-            byte[] buffer1 = new byte[1];
+            byte[] boolValues = new byte[1];
             EventData eData = new EventData();
 
             if ((bool)Invoke(new Func<bool>(isBroadcastAddress)))
@@ -1630,10 +1626,10 @@ namespace ID5000_CONFIG
                     eData.Error = true;
                 }
 
-                if (ModBusSingleBoolRead(0x0F, ref buffer1))
+                if (ModBusSingleBoolRead(0x0F, ref boolValues))
                 {
                     // Coil 15 is the pig-detected flag. Any nonzero bit counts as detected.
-                    if (buffer1[0] > 0)
+                    if (boolValues[0] > 0)
                         eData.PigDetected = true;
                     else
                         eData.PigDetected = false;
@@ -1666,7 +1662,7 @@ namespace ID5000_CONFIG
             {
                 ListViewItem newItem = new ListViewItem();
                 // The event must be selected first, so that input registers 16..21 hold its date.
-                if (SetEventNbr((ushort)i) && ModBusRead(READ_INPUT, 16, 6, ref values))
+                if (SetEventNbr((ushort)i) && ModBusRead(READ_INPUT, DATE_TIME_REG_BASE, 6, ref values))
                 {
                     try
                     {
@@ -1726,7 +1722,7 @@ namespace ID5000_CONFIG
                 if (!SetEventNbr((ushort)eventNbr)) return;
                 // A failed select or read ends the whole job, not only this event.
                 // RunWorkerCompleted still runs and re-enables the buttons.
-                if (!ModBusRead(READ_INPUT, 16, (ushort)6, ref values)) return;
+                if (!ModBusRead(READ_INPUT, DATE_TIME_REG_BASE, 6, ref values)) return;
                 string eName = "";
 
                 for (int i = 0; i < 6; i++)
@@ -1784,7 +1780,7 @@ namespace ID5000_CONFIG
                             // read at input 26 returns UF..CLD in the same order as holding
                             // registers 0..15.
                             if (!SetOffset(regBase)) return;
-                            if (!ModBusRead(READ_INPUT, 26, 16, ref values)) return;
+                            if (!ModBusRead(READ_INPUT, EVENT_REG_BASE, 16, ref values)) return;
 
                             // HT and LT are swapped if needed, so the first is always the larger.
                             // The same swap is done in the plot worker.
@@ -1815,7 +1811,7 @@ namespace ID5000_CONFIG
                             tw.WriteLine("Relative Event Time(s):,HT:,LT:,AN:,AV:,PIB:,DL:");
                             regBase = 20;
                             int count = 0;
-                            int pib = 0, zero = 0, max = 0;
+                            int sample = 0, an = 0, av = 0;
                             ushort HLevel = values[10], LLevel = values[11];
                             // Each line is 0.5 s after the one before, so 104 lines run from -50.0
                             // to 1.5.
@@ -1827,37 +1823,34 @@ namespace ID5000_CONFIG
                             for (int i = 0; i < 39; i++)
                             {
                                 if (!SetOffset(regBase)) return;
-                                if (!ModBusRead(READ_INPUT, 26, 16, ref values)) return;
+                                if (!ModBusRead(READ_INPUT, EVENT_REG_BASE, 16, ref values)) return;
                                 for (int j = 0; j < 16; j += 2)
                                 {
                                     // Each sample is a 32-bit value split over two registers, high
-                                    // word first. For example, 0x0001 then 0x0002 gives 65538. The
-                                    // local is named pib but holds AN, AV or PIB in turn,
-                                    // depending on count.
-                                    pib = (values[j] << 16) + values[j + 1];
+                                    // word first. For example, 0x0001 then 0x0002 gives 65538.
+                                    sample = (values[j] << 16) + values[j + 1];
                                     // Samples come in triplets. count 0 is AN and starts a new CSV
                                     // line with the relative time and the two thresholds. count 1
                                     // is AV. count 2 is PIB and ends the line. The last column is
-                                    // AV minus AN, held in max and zero, and it fills the DL
-                                    // header column.
+                                    // AV minus AN, and it fills the DL header column.
                                     if (count < 2)
                                     {
                                         if (count == 0)
                                         {
                                             tw.Write(string.Format("{0},{1},{2},", Ftime.ToString("00.0"), HLevel, LLevel));
                                             Ftime += 0.5;
-                                            zero = pib;
+                                            an = sample;
                                         }
                                         else if (count == 1)
                                         {
-                                            max = pib;
+                                            av = sample;
                                         }
-                                        tw.Write(Convert.ToString(pib) + ",");
+                                        tw.Write(Convert.ToString(sample) + ",");
                                     }
                                     else
                                     {
-                                        tw.Write(Convert.ToString(pib) + ",");
-                                        tw.WriteLine(string.Format("{0}", max - zero));
+                                        tw.Write(Convert.ToString(sample) + ",");
+                                        tw.WriteLine(string.Format("{0}", av - an));
                                     }
                                     count++;
                                     if (count >= 3)
@@ -1902,24 +1895,22 @@ namespace ID5000_CONFIG
                 eData.ID = eventNbr;
 
                 if (!SetEventNbr((ushort)eventNbr)) return;
-                if (!ModBusRead(READ_INPUT, 16, (ushort)6, ref values)) return; // [Input] Year, Month, Day, Hour, Minute, Second
+                if (!ModBusRead(READ_INPUT, DATE_TIME_REG_BASE, 6, ref values)) return; // [Input] Year, Month, Day, Hour, Minute, Second
 
                 try
                 {
                     // An invalid stored date makes the constructor throw. The event is then dated
                     // 2000-01-01, the value the other paths treat as unknown.
-                    DateTime date = new DateTime(values[0], values[1], values[2], values[3], values[4], values[5]);
-                    eData.DateTime = date;
+                    eData.DateTime = new DateTime(values[0], values[1], values[2], values[3], values[4], values[5]);
                 }
                 catch
                 {
-                    DateTime date = new DateTime(2000, 1, 1, 0, 0, 0);
-                    eData.DateTime = date;
+                    eData.DateTime = new DateTime(2000, 1, 1, 0, 0, 0);
                 }
 
                 regBase = 4;
                 if (!SetOffset(regBase)) return;
-                if (!ModBusRead(READ_INPUT, 26, 16, ref values)) return; // [Input] UF, LF, NA, ANT, AVT, HG, DT, ODhh, ODmm, ODss, HT, LT, SG, ANO, CLL, CLD
+                if (!ModBusRead(READ_INPUT, EVENT_REG_BASE, 16, ref values)) return; // [Input] UF, LF, NA, ANT, AVT, HG, DT, ODhh, ODmm, ODss, HT, LT, SG, ANO, CLL, CLD
                 if (values[10] < values[11])
                 {
                     ushort hold;
@@ -1958,7 +1949,7 @@ namespace ID5000_CONFIG
                 for (int i = 0; i < 39; i++)
                 {
                     if (!SetOffset(regBase)) return;
-                    if (!ModBusRead(READ_INPUT, 26, 16, ref values)) return; // [Input] AN, AN, AV, AV, DL, DL, PIB, PIB
+                    if (!ModBusRead(READ_INPUT, EVENT_REG_BASE, 16, ref values)) return; // [Input] AN, AN, AV, AV, DL, DL, PIB, PIB
                     for (int j = 0; j < 16; j += 2)
                     {
                         // readMode cycles 0, 1, 2. A finished EventData is added only after its
