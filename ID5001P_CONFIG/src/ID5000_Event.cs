@@ -1,13 +1,10 @@
 using System;
 using System.Collections.Generic;
 
-using System.Diagnostics;
-
 namespace ID5000_CONFIG
 {
     public class ID5000_Event
     {
-
         /// <summary>
         /// Header and Data are created empty, so a new event never holds null for them.
         /// </summary>
@@ -15,11 +12,8 @@ namespace ID5000_CONFIG
 
         public List<EventData> Data { get; set; } = new List<EventData>();
 
-
-
         public int ID { get; set; }
 
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private DateTime _dt = new DateTime();
 
         /// <summary>
@@ -66,19 +60,10 @@ namespace ID5000_CONFIG
             }
         }
 
-
-
-
-
-
-
         public string SerialNo { get; set; }
 
         public string FirmwareVersion { get; set; }
     }
-
-
-
 
     public class EventHeader
     {
