@@ -596,7 +596,7 @@ namespace ID5000_CONFIG
             this.btnClearEventStore.TabIndex = 10;
             this.btnClearEventStore.Text = "Erase All";
             this.btnClearEventStore.UseVisualStyleBackColor = true;
-            this.btnClearEventStore.Click += new System.EventHandler(this.btnClearEventStore_Click_1);
+            this.btnClearEventStore.Click += new System.EventHandler(this.btnClearEventStore_Click);
             // 
             // btnReadEventDate
             // 

@@ -1120,7 +1120,7 @@ namespace ID5000_CONFIG
             }
         }
 
-        private void btnClearEventStore_Click_1(object sender, EventArgs e)
+        private void btnClearEventStore_Click(object sender, EventArgs e)
         {
             LiveViewStop();
 
